@@ -47,10 +47,10 @@ public class BlowfishTests
     {
         byte[] Key = { 9, 8, 7 }, Plain = new byte[12];
         var Cipher = new TCipher_Blowfish(Key);
-        byte[] Plain0 = Run(Cipher, Plain);
+        byte[] ZeroVectorEncoded = Run(Cipher, Plain);
         Cipher.Init(Key, Key.Length, new byte[] { 1, 0, 0, 0, 0, 0, 0, 0 });
         byte[] Encoded = Run(Cipher, Plain);
-        Assert.NotEqual(Plain0, Encoded);
+        Assert.NotEqual(ZeroVectorEncoded, Encoded);
         Assert.Equal(Plain, Run(Cipher, Encoded, true));
     }
 
