@@ -59,18 +59,14 @@ class TCipher_Blowfish: Cipher
     protected override void Decode(byte[] Data, int Offset)
     {
         int I;
-        uint A, L, R;
+        uint U, V, L, R;
         // Decryption walks the P-array backwards, starting at its last word.
         int P = (CipherUtil.Blowfish_Data.Length)*4 +
            (CipherUtil.Blowfish_Key.Length)*4 - 4;
 
-        var U = BitConverter.ToUInt32(Data, Offset);
-        var V = BitConverter.ToUInt32(User, P);
-        L = DecUtil.SwapInteger(U) ^ V;
+        L = DecUtil.SwapInteger(BitConverter.ToUInt32(Data, Offset)) ^ BitConverter.ToUInt32(User, P);
 
-        U = BitConverter.ToUInt32(Data, Offset+4);
-
-        R = DecUtil.SwapInteger(U);
+        R = DecUtil.SwapInteger(BitConverter.ToUInt32(Data, Offset+4));
 
         for (I = 0; I <= 7; I++)
         {
