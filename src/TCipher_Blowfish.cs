@@ -97,14 +97,12 @@ class TCipher_Blowfish: Cipher
     {
         int I, J;
         byte[] Temp = new byte[8];
-        byte[] K = Key;
         InitBegin(Size);
 
         int L;
         int U;
-        byte[] sData = DecUtil.Copy2DArrayToFlatArray(CipherUtil.Blowfish_Data);
         L = CipherUtil.Blowfish_Data.Length;
-        sData.CopyTo(User, 0);
+        DecUtil.Copy2DArrayToFlatArray(CipherUtil.Blowfish_Data).CopyTo(User, 0);
         DecUtil.IntArrayToByteArray(CipherUtil.Blowfish_Key).CopyTo(User, L*4);
 
         J = 0;
@@ -112,7 +110,7 @@ class TCipher_Blowfish: Cipher
 		    // zero.
 		    for (I = 0; I <= 17; I++)
 		    {
-          var V = (K[J % Size]<<24) + (K[(J+1) % Size]<<16) + (K[(J+2) % Size]<<8) + K[(J+3) % Size];
+          var V = (Key[J % Size]<<24) + (Key[(J+1) % Size]<<16) + (Key[(J+2) % Size]<<8) + Key[(J+3) % Size];
           var W = BitConverter.ToInt32(User, (L*4 + I*4)) ^ V;
 		    	BitConverter.GetBytes(W).CopyTo(User, L*4 + I*4);
 		    	J = (J+4) % Size;
