@@ -15,17 +15,18 @@ internal static class CipherUtil
     static CipherUtil()
     {
         // Computed rather than written out: 1,042 literals would outweigh the library.
-        const int Words = 18 + 1024, Guard = 32;
+        const int Guard = 32;
+        int Words = Blowfish_Key.Length + Blowfish_Data.Length;
         BigInteger One = BigInteger.One << (Words * 32 + Guard);
         BigInteger Pi = (16 * ArcCot(5, One) - 4 * ArcCot(239, One)) >> Guard;
         for (int I = 0; I < Words; I++)
         {
             // The mask drops the integer part 3 above the first word.
             uint Word = (uint)((Pi >> ((Words - 1 - I) * 32)) & uint.MaxValue);
-            if (I < 18)
+            if (I < Blowfish_Key.Length)
                 Blowfish_Key[I] = Word;
             else
-                Blowfish_Data[(I - 18) / 256, (I - 18) % 256] = Word;
+                Blowfish_Data[(I - Blowfish_Key.Length) / 256, (I - Blowfish_Key.Length) % 256] = Word;
         }
     }
 
